@@ -434,6 +434,7 @@ namespace ShiftRequestTool
             tabMain.Controls.Add(tabRecurring);
             tabMain.Controls.Add(tabPairLevel);
             tabMain.Controls.Add(tabAllocationPriority);
+            tabMain.Controls.Add(tabWorkloadRules);
             tabMain.Controls.Add(tabOutput);
             tabMain.Controls.Add(tabStaff);
             tabMain.Controls.Add(tabLifecycle);

@@ -223,7 +223,8 @@ namespace ShiftRequestTool
 
         private void EnsureStaffMaxConsecutiveDefaults()
         {
-            if (!dgvStaff.Columns.Contains("maxConsecutive")) return;
+            if (!dgvStaff.Columns.Contains("maxConsecutive") || _isEnsuringStaffDefaults) return;
+            _isEnsuringStaffDefaults = true;
 
             foreach (DataGridViewRow row in dgvStaff.Rows)
             {
@@ -238,6 +239,8 @@ namespace ShiftRequestTool
                 if (dgvStaff.Columns.Contains("nightMin")) row.Cells["nightMin"].Value = ClampIntText(row.Cells["nightMin"].Value?.ToString(), 1, 15, 5);
                 if (dgvStaff.Columns.Contains("nightMax")) row.Cells["nightMax"].Value = ClampIntText(row.Cells["nightMax"].Value?.ToString(), 1, 15, 5);
             }
+
+            _isEnsuringStaffDefaults = false;
         }
 
         private static int ParseMaxConsecutiveWorkDays(string value)

@@ -210,6 +210,7 @@ namespace ShiftRequestTool
             ApplyApplicationIcon();
             LoadDirectorySettings();
             ConfigureDirectorySettingsTab();
+            ConfigureValidationTab();
             ConfigureMainTabLabels();
             ConfigureMonthlyDetailsTabs();
             ConfigureRuntimeTabColors();
