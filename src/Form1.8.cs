@@ -31,8 +31,10 @@ public partial class Form1
 
     private void WireWorkCodeCellControls()
     {
-        dgvWorkCodes.CurrentCellDirtyStateChanged -= dgvWorkCodes_CurrentCellDirtyStateChanged;
-        dgvWorkCodes.CurrentCellDirtyStateChanged += dgvWorkCodes_CurrentCellDirtyStateChanged;
+        dgvWorkCodes.CurrentCellDirtyStateChanged -= dgvWorkCodes_CommitCheckBoxEdit;
+        dgvWorkCodes.CurrentCellDirtyStateChanged += dgvWorkCodes_CommitCheckBoxEdit;
+        dgvWorkCodes.CellContentClick -= dgvWorkCodes_CommitCheckBoxEdit;
+        dgvWorkCodes.CellContentClick += dgvWorkCodes_CommitCheckBoxEdit;
         dgvWorkCodes.CellValueChanged -= dgvWorkCodes_CellValueChanged;
         dgvWorkCodes.CellValueChanged += dgvWorkCodes_CellValueChanged;
         dgvWorkCodes.RowsAdded -= dgvWorkCodes_RowsAdded;
@@ -41,10 +43,10 @@ public partial class Form1
         dgvWorkCodes.CellBeginEdit += dgvWorkCodes_CellBeginEdit;
     }
 
-    private void dgvWorkCodes_CurrentCellDirtyStateChanged(object? sender, EventArgs e)
+    private void dgvWorkCodes_CommitCheckBoxEdit(object? sender, EventArgs e)
     {
-        // チェックボックスの変更をすぐに確定する。
-        if (dgvWorkCodes.IsCurrentCellDirty && dgvWorkCodes.CurrentCell is DataGridViewCheckBoxCell)
+        // チェックボックスの変更をすぐに確定する（Mono はクリックしても IsCurrentCellDirty にならないため、CellContentClick でも確定する）。
+        if (dgvWorkCodes.CurrentCell is DataGridViewCheckBoxCell && dgvWorkCodes.IsCurrentCellInEditMode)
         {
             dgvWorkCodes.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
