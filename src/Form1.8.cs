@@ -204,25 +204,16 @@ public partial class Form1
         if (_gridDatePickerRowIndex < 0 || _gridDatePickerRowIndex >= _gridDatePickerOwner.Rows.Count) return;
 
         DataGridView grid = _gridDatePickerOwner;
-        DataGridViewCell cell = grid.Rows[_gridDatePickerRowIndex].Cells[_gridDatePickerColumnIndex];
-        string text = _gridDatePicker.Value.ToString("yyyy/MM/dd");
-
         _isSettingGridDatePicker = true;
         try
         {
-            if (cell.OwningRow.IsNewRow)
+            if (grid.Rows[_gridDatePickerRowIndex].IsNewRow)
             {
-                // 新しい行では編集を始めて確定し、行として追加させる。
-                grid.CurrentCell = cell;
-                grid.BeginEdit(false);
-                grid.NotifyCurrentCellDirty(true);
-                grid.CurrentCell.Value = text;
-                grid.EndEdit();
+                // 新しい行で選んだ時は、その位置に行を追加する（新しい行は下へずれる）。
+                grid.Rows.Add();
             }
-            else
-            {
-                cell.Value = text;
-            }
+
+            grid.Rows[_gridDatePickerRowIndex].Cells[_gridDatePickerColumnIndex].Value = _gridDatePicker.Value.ToString("yyyy/MM/dd");
         }
         finally
         {

@@ -6,7 +6,6 @@ internal static class Program
     private static void Main()
     {
         Application.EnableVisualStyles();
-        Application.SetCompatibleTextRenderingDefault(false);
         Application.Run(new Form1());
     }
 }

@@ -66,14 +66,14 @@ public class GridEditingTests
     {
         using Form1 form = FormHarness.StartForm();
         form.AddStaff("佐藤");
-        DataGridView grid = form.Grid("dgvAbsenceRequests");
-        grid.Rows.Add("佐藤", "", "休", "終日", "", "", "");
+        DataGridView grid = form.Grid("dgvMonthlyEvents");
         FormHarness.Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(grid.Columns["date"].Index, 0));
 
         DateTimePicker picker = form.Get<DateTimePicker>("_gridDatePicker");
         Assert.Equal(new DateTime(2026, 6, 1), picker.Value.Date);
         picker.Value = new DateTime(2026, 6, 15);
 
-        Assert.Equal("2026/06/15", grid.Rows[0].Cells["date"].Value);
+        Assert.Equal("2026/06/15", Assert.Single(grid.DataRows()).Cells["date"].Value);
+        Assert.True(grid.Rows[1].IsNewRow);
     }
 }
