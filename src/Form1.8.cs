@@ -83,11 +83,12 @@ public partial class Form1
         }
     }
 
-    private bool IsNightEntryWorkCode(DataGridViewRow row)
+    private static bool IsNightEntryWorkCode(DataGridViewRow row) => IsCheckedValue(row.Cells["night"].Value);
+
+    /// <summary>チェックボックス列の値（bool、または はい / ○ / 1 などの文字）がチェック済みか。</summary>
+    private static bool IsCheckedValue(object value)
     {
-        var value = row.Cells["night"].Value;
-        if (value is bool flag) return flag;
-        return TryParseJapaneseBoolean(Convert.ToString(value) ?? string.Empty, out bool parsed) && parsed;
+        return value is bool flag ? flag : TryParseJapaneseBoolean(Convert.ToString(value) ?? string.Empty, out bool parsed) && parsed;
     }
 
     /// <summary>

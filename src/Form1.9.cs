@@ -167,7 +167,7 @@ public partial class Form1
     {
         if (cell is DataGridViewCheckBoxCell)
         {
-            return YamlBool(cell.Value is bool flag ? flag : TryParseJapaneseBoolean(Convert.ToString(cell.Value) ?? string.Empty, out bool parsed) && parsed);
+            return YamlBool(IsCheckedValue(cell.Value));
         }
 
         return YamlQuote(Convert.ToString(cell.Value)?.Trim() ?? string.Empty);
