@@ -129,7 +129,7 @@ public partial class Form1
 
     private static Label FindGuideLabel(Control parent)
     {
-        foreach (Control child in parent.Controls)
+        foreach (Control child in parent is SplitContainer split ? [split.Panel1, split.Panel2] : parent.Controls.Cast<Control>())
         {
             if (child is Label label && label.BorderStyle == BorderStyle.FixedSingle)
             {

@@ -298,7 +298,7 @@ namespace ShiftRequestTool
 
             foreach (var grid in GetDataGridViews(this))
             {
-                grid.Dock = DockStyle.Fill;
+                if (grid != dgvSavedRequests) grid.Dock = DockStyle.Fill;
                 grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
                 grid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.EnableResizing;
                 grid.ColumnHeadersHeight = Math.Max(grid.ColumnHeadersHeight, 32);

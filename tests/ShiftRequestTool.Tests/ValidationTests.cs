@@ -114,6 +114,7 @@ public class ValidationTests : IDisposable
         Assert.Contains(_form.Get<TabPage>("_tabDirectorySettings"), pages);
         Assert.Equal(Enumerable.Range(1, pages.Count).Select(n => $"{n}. "), pages.Select(p => p.Text.Substring(0, p.Text.IndexOf(' ') + 1)));
         Assert.Equal(16, pages.Count);
-        Assert.Contains(pages, p => p.Text.EndsWith(". 検証"));
+        TabPage validation = pages.Single(p => p.Text.EndsWith(". 検証"));
+        Assert.StartsWith("Gemini / ChatGPT が出力したCSV", (string)_form.Call("GetTabHelpText", validation));
     }
 }

@@ -71,6 +71,21 @@ public class YamlTests
     }
 
     [Fact]
+    public void SavedListButtonsStayInsideTheirPanelUnderTheList()
+    {
+        using Form1 form = FormHarness.StartForm();
+        form.Call("Form1_Shown", form, EventArgs.Empty);
+
+        Panel panel = form.Get<Panel>("panelSaved");
+        foreach (string name in new[] { "btnSavedLoad", "btnSavedCopy", "btnSavedRename", "btnSavedOpenFolder" })
+        {
+            Button button = form.Get<Button>(name);
+            Assert.True(panel.ClientRectangle.Contains(button.Bounds), name);
+            Assert.True(button.Top >= form.Grid("dgvSavedRequests").Bottom, name);
+        }
+    }
+
+    [Fact]
     public void RecurringRulesExpandEveryOtherWeekNthAndLastWeekday()
     {
         using Form1 form = FormHarness.StartForm();
