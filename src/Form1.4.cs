@@ -1191,6 +1191,7 @@ namespace ShiftRequestTool
 
             splitWorkloadRules.Dock = System.Windows.Forms.DockStyle.Fill;
             splitWorkloadRules.Orientation = System.Windows.Forms.Orientation.Horizontal;
+            splitWorkloadRules.Size = new System.Drawing.Size(1256, 572);
             splitWorkloadRules.SplitterDistance = 250;
             splitWorkloadRules.Panel1MinSize = 120;
             splitWorkloadRules.Panel2MinSize = 120;

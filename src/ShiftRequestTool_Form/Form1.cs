@@ -68,7 +68,10 @@ public partial class Form1 : Form
                 }
 
                 RefreshYamlPreview();
-                break;
+                if (choice == DialogResult.No)
+                {
+                    break;
+                }
             }
         }
 

@@ -59,6 +59,7 @@ public class ValidationTests : IDisposable
     {
         Assert.Empty(Validate(Csv(header: "", date: day => day.ToString())));
         Assert.Empty(Validate(Csv(header: "日付,曜日,職員名,勤務コード", date: day => $"6/{day}")));
+        Assert.Empty(Validate(Csv(header: "date,staff_id,staff_name,work_code")));
         Assert.Contains(("エラー", "日付", "佐藤", "6月32日"), Validate(Csv(changes: [("佐藤", 1, "日")]) + "\n6月32日,月,佐藤,日"));
         Assert.Contains("CSV読込", Validate("これはCSVではありません").Select(i => i.Check));
     }

@@ -109,14 +109,15 @@ public partial class Form1 : Form
         minutes = 0;
         text = (text ?? string.Empty).Trim();
 
-        if (text.StartsWith("翌", StringComparison.Ordinal))
+        bool nextDay = text.StartsWith("翌", StringComparison.Ordinal);
+        if (nextDay)
         {
             text = text.Substring(1);
         }
 
         if (TimeSpan.TryParse(text, out TimeSpan ts))
         {
-            minutes = (int)ts.TotalMinutes;
+            minutes = (int)ts.TotalMinutes + (nextDay ? 24 * 60 : 0);
             return minutes >= 0;
         }
 

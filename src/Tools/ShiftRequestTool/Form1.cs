@@ -63,7 +63,7 @@ public partial class Form1 : Form
         }
 
         ValidatePublicHolidayCounts(schedule, staffNames, issues);
-        ValidateRequestedAbsences(schedule, issues);
+        ValidateRequestedAbsences(schedule, start, end, issues);
         ValidateNightSequence(schedule, staffNames, start, end, issues);
         ValidateMonthBoundaryNightCarryover(schedule, staffNames, start, end, issues);
         ValidateReturnShift(schedule, staffNames, start, end, issues);
@@ -188,12 +188,12 @@ public partial class Form1 : Form
 
     private static int FindCsvColumn(List<string> headers, params string[] names)
     {
-        for (int i = 0; i < headers.Count; i++)
+        foreach (var n in names)
         {
-            string h = headers[i].Trim().Trim('"').ToLowerInvariant();
-            foreach (var n in names)
+            string target = n.ToLowerInvariant();
+            for (int i = 0; i < headers.Count; i++)
             {
-                string target = n.ToLowerInvariant();
+                string h = headers[i].Trim().Trim('"').ToLowerInvariant();
                 if (h == target || h.Contains(target)) return i;
             }
         }
@@ -233,7 +233,7 @@ public partial class Form1 : Form
         }
     }
 
-    private void ValidateRequestedAbsences(Dictionary<string, Dictionary<DateTime, ScheduleCsvRow>> schedule, List<ValidationIssue> issues)
+    private void ValidateRequestedAbsences(Dictionary<string, Dictionary<DateTime, ScheduleCsvRow>> schedule, DateTime start, DateTime end, List<ValidationIssue> issues)
     {
         foreach (DataGridViewRow row in dgvAbsenceRequests.Rows)
         {
@@ -243,7 +243,7 @@ public partial class Form1 : Form
             string code = GetCellText(row, 2);
             if (string.IsNullOrWhiteSpace(staff) || string.IsNullOrWhiteSpace(dateText) || string.IsNullOrWhiteSpace(code)) continue;
             if (!IsLeaveOrRestCode(code)) continue;
-            if (!TryParseCsvDate(dateText, out DateTime date)) continue;
+            if (!TryParseCsvDate(dateText, out DateTime date) || date < start || date > end) continue;
             if (!schedule.TryGetValue(staff, out var perStaff) || !perStaff.TryGetValue(date.Date, out var actual))
             {
                 AddValidationIssue(issues, "エラー", "希望休・休暇", staff, date.ToString("yyyy/MM/dd"), $"指定された『{code}』の行がありません。", "希望休・有給・休暇は最優先条件のため、最終CSVで保持する必要があります。");
