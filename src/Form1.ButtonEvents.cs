@@ -564,7 +564,7 @@ public partial class Form1 : Form
         RefreshYamlPreview();
     }
 
-    /// <summary>スタッフ名から職員シフト上限表・行を再生成する（月次行はクリア、標準シフト上限は現値で再設定）。</summary>
+    /// <summary>職員名から職員別公休数の表を作り直す（各職員の公休数は標準公休数の現在値）。</summary>
     private void RepopulateStaffHolidayFromStaff()
     {
         dgvStaffHoliday.Rows.Clear();
@@ -709,9 +709,9 @@ public partial class Form1 : Form
         SetComboText(cboYear, GetString(root, "year", cboYear.Text));
         SetComboText(cboMonth, GetString(root, "month", cboMonth.Text));
 
-        if (root.TryGetProperty("standardHoliday", out JsonElement stdEl) && stdEl.TryGetInt32(out int std))
+        if (root.TryGetProperty("standardHoliday", out JsonElement holidayElement) && holidayElement.TryGetInt32(out int holidayValue))
         {
-            numStandardHoliday.Value = Math.Max(numStandardHoliday.Minimum, Math.Min(numStandardHoliday.Maximum, std));
+            numStandardHoliday.Value = Math.Max(numStandardHoliday.Minimum, Math.Min(numStandardHoliday.Maximum, holidayValue));
         }
 
         ClearAllGridRows();

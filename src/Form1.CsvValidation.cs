@@ -396,8 +396,8 @@ public partial class Form1 : Form
         {
             if (row.IsNewRow) continue;
             if (!string.Equals(GetCellText(row, 0), code, StringComparison.OrdinalIgnoreCase)) continue;
-            string concern = GetCellText(row, 5);
-            if (concern.Contains("休み") || concern.Contains("明け")) return false;
+            string category = GetCellText(row, 5);
+            if (category.Contains("休み") || category.Contains("明け")) return false;
             return true;
         }
         return true;

@@ -442,7 +442,7 @@ namespace ShiftRequestTool
 
         private void UpdateNameCount()
         {
-            lblNameCount.Text = $"{txtRequestName.TextLength}/50";
+            lblNameCount.Text = $"{txtRequestName.TextLength}/{txtRequestName.MaxLength}";
         }
 
         private void RefreshYamlPreview()
